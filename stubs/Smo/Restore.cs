@@ -101,9 +101,12 @@ namespace Microsoft.SqlServer.Management.Smo
 
             SqlInfoMessageEventHandler onInfo = (sender, e) =>
             {
-                Match match = PercentMessage.Match(e.Message);
-                if (match.Success && PercentComplete != null)
-                    PercentComplete(this, new PercentCompleteEventArgs(int.Parse(match.Groups[1].Value)));
+                foreach (SqlError error in e.Errors)
+                {
+                    Match match = PercentMessage.Match(error.Message);
+                    if (match.Success && PercentComplete != null)
+                        PercentComplete(this, new PercentCompleteEventArgs(int.Parse(match.Groups[1].Value)));
+                }
             };
             command.Connection.InfoMessage += onInfo;
             try
