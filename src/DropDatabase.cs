@@ -113,12 +113,11 @@ namespace DBRestore
                 {
                     DataRow _drWeb = _dsConnWeb.Tables[0].Rows[0];
 
-                    // No database is set on the web connection, so the DataExchange queries run in
-                    // the web login's default database.
                     SqlConnectionStringBuilder _cnStringBuilderWeb = new SqlConnectionStringBuilder();
                     _cnStringBuilderWeb.DataSource = _drWeb["HostName"].ToString();
                     _cnStringBuilderWeb.UserID = _drWeb["UserName"].ToString();
                     _cnStringBuilderWeb.Password = _drWeb["Password"].ToString();
+                    _cnStringBuilderWeb.InitialCatalog = _drWeb["Database"].ToString();
 
                     string _connStringWeb = _cnStringBuilderWeb.ConnectionString;
 

@@ -38,9 +38,8 @@ namespace DBRestore
             }
             catch (Exception ex)
             {
-                // The relative path resolves against the working directory, which is not
-                // necessarily the executable folder.
-                using (FileStream stream = new FileStream("RestoreError.log", FileMode.OpenOrCreate, FileAccess.Write, FileShare.None))
+                // The log is kept beside the executable, and each error is appended to it.
+                using (FileStream stream = new FileStream(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "RestoreError.log"), FileMode.Append, FileAccess.Write, FileShare.None))
                 {
                     using (StreamWriter writer = new StreamWriter(stream))
                     {

@@ -591,14 +591,16 @@ namespace DBRestore
 
                 try
                 {
-                    // Both archives unpack into the same shared folder and overwrite files of the
-                    // same name. Files with other names left from earlier runs stay there, and the
-                    // .bak scan below can still pick them up.
+                    // Both archives unpack into the same shared folder. Files left from earlier runs
+                    // are removed first, so the .bak scan below sees only this backup's files.
+                    foreach (string _file in System.IO.Directory.GetFiles(_extractPath))
+                        System.IO.File.Delete(_file);
                     _fullBackupFileZip.ExtractAll(_extractPath, ExtractExistingFileAction.OverwriteSilently);
                     _diffBackupFileZip.ExtractAll(_extractPath, ExtractExistingFileAction.OverwriteSilently);
                 }
                 catch (Exception ex)
                 {
+                    _canRestore = false;
                     Program.ShowMessage(string.Format("An error occured while extracting the backup files.\n\nError: {0}", ex.Message), MessageBoxIcon.Error);
                     return;
                 }
@@ -701,6 +703,7 @@ namespace DBRestore
                     }
                     catch (Exception ex1)
                     {
+                        _canRestore = false;
                         Program.ShowMessage(string.Format("Error occured while loading backup information.\n\nError:\n{0}", ex1.Message), MessageBoxIcon.Error);
                         return;
                     }
@@ -1161,6 +1164,17 @@ namespace DBRestore
                 ((Control)txtLocalDBHost).Text = localDBConnectionBuilder.DataSource;
                 ((Control)txtLocalDBUserName).Text = localDBConnectionBuilder.UserID;
                 ((Control)txtLocalDBPassword).Text = localDBConnectionBuilder.Password;
+
+                // The web fields come from the POS database's dated WebDBConfiguration row, else
+                // from the WebDB connection string.
+                try
+                {
+                    GetWEBConnFromDB(localDBConnectionBuilder);
+                }
+                catch (Exception ex)
+                {
+                    Program.ShowMessage(string.Format("An error occured.\n\n{0}", ex.Message), MessageBoxIcon.Error);
+                }
             }
         }
 

@@ -93,13 +93,22 @@ namespace DevExpress.XtraEditors
 
     public class LabelControl : Label
     {
+        private LabelAutoSizeMode _autoSizeMode;
+
         public LabelControl()
         {
             Appearance = new AppearanceObject(this);
+            AutoSize = true;
         }
 
         public AppearanceObject Appearance { get; }
-        public LabelAutoSizeMode AutoSizeMode { get; set; }
+
+        /// <summary>Vertical or None keep the width as laid out, wrapping the text in it.</summary>
+        public LabelAutoSizeMode AutoSizeMode
+        {
+            get { return _autoSizeMode; }
+            set { _autoSizeMode = value; AutoSize = value == LabelAutoSizeMode.Default || value == LabelAutoSizeMode.Horizontal; }
+        }
     }
 
     public class SimpleButton : Button
