@@ -1316,7 +1316,9 @@ namespace DBRestore
             try
             {
                 DropDatabase frmDropDatabase = new DropDatabase(LocalDBConnection);
-                frmDropDatabase.ShowDialog();
+                // Without restore history the dialog has already closed itself.
+                if (!frmDropDatabase.IsDisposed)
+                    frmDropDatabase.ShowDialog();
             }
             catch (Exception ex)
             {
