@@ -1,0 +1,199 @@
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.XtraGrid;
+using Ionic.Zip;
+using Xunit;
+
+namespace DBRestore.Tests
+{
+    /// <summary>The rules and error paths that the jobs rest on.</summary>
+    [Collection("servers")]
+    public class RuleTests
+    {
+        private readonly Servers _servers;
+        private readonly JobTests _jobs;
+
+        public RuleTests(Servers servers)
+        {
+            _servers = servers;
+            _jobs = new JobTests(servers);
+        }
+
+        [Fact]
+        public void SendIds_MayEqualOrLeadTheWebByOneOnly()
+        {
+            _jobs.AddWebRows("SEND", 100, 1, 40);
+            // Rows with status 0 are not counted.
+            _servers.Sql(_servers.Web, "INSERT INTO DataExchange (SenderCUID, DXSendId, Status) VALUES ('SEND', 200, 0)");
+            Ui.Run(() =>
+            {
+                frmRestoreBackup form = Ui.ShowMain();
+                int web;
+                string failure, warning;
+                Assert.True(form.IsSendDataValid("SEND", 100, out web, out failure, out warning));
+                Assert.Equal(100, web);
+                Assert.True(form.IsSendDataValid("SEND", 101, out web, out failure, out warning));
+                Assert.Equal("", failure + warning);
+                Assert.False(form.IsSendDataValid("SEND", 102, out web, out failure, out warning));
+                Assert.Contains("should not be more than 1", failure);
+                Assert.False(form.IsSendDataValid("SEND", 99, out web, out failure, out warning));
+                Assert.Contains("is lower than the value from DXSend in web", failure);
+                Assert.True(form.IsSendDataValid("NOSEND", 5, out web, out failure, out warning));
+                Assert.StartsWith("No send (DXSend) record found", warning);
+            });
+        }
+
+        [Fact]
+        public void ReceiveIds_MayTrailTheWebByOneOnlyWhenItsStatusAllows()
+        {
+            _jobs.AddWebRows("RECV", 1, 50, 40);
+            _jobs.AddWebRows("RECV20", 1, 50, 20);
+            // Rows with status 10 are not counted.
+            _servers.Sql(_servers.Web, "INSERT INTO DataExchange (DataExchangeId, ReceiverCUID, DXReceiveId, Status) VALUES (9, 'RECV', 90, 10)");
+            Ui.Run(() =>
+            {
+                frmRestoreBackup form = Ui.ShowMain();
+                int? web;
+                string failure;
+                Assert.True(form.IsReceiveDataValid("RECV", 50, out web, out failure));
+                Assert.Equal(50, web);
+                Assert.True(form.IsReceiveDataValid("RECV", 49, out web, out failure));
+                Assert.False(form.IsReceiveDataValid("RECV", 48, out web, out failure));
+                Assert.Contains("should not be more than 1", failure);
+                Assert.False(form.IsReceiveDataValid("RECV20", 49, out web, out failure));
+                Assert.Contains("UPLOADED or RESEND, but web status is '20'", failure);
+                Assert.True(form.IsReceiveDataValid("RECV20", 51, out web, out failure));
+                Assert.False(form.IsReceiveDataValid("NORECV", 5, out web, out failure));
+                Assert.StartsWith("No receive record found", failure);
+            });
+        }
+
+        [Fact]
+        public void TargetName_RejectsEmptyInvalidAndExistingNames()
+        {
+            Ui.Run(() =>
+            {
+                frmRestoreBackup form = JobTests.ShowScreen2();
+                foreach (string[] nameAndError in new[]
+                {
+                    new[] { "", "Please provide the database name where you want to restore the data." },
+                    new[] { "bad-name", "Invalid characters found in database name. Valid characters are alphabets A..Z, digits 0..9 and underscore _." },
+                    new[] { "POS", "The target database already exists. Please specify a different database." }
+                })
+                {
+                    Its.SetText(form, "txtRestoreToDatabase", nameAndError[0]);
+                    Its.Call(form, "txtRestoreToDatabase_Validating", null, new CancelEventArgs());
+                    Assert.Equal(nameAndError[1], Its.Error(form, "txtRestoreToDatabase"));
+                    Assert.False(Its.Get<bool>(form, "_isRestorePathValid"));
+                }
+            });
+        }
+
+        [Fact]
+        public void LoadBackup_GivesEachMissingPieceItsOwnError()
+        {
+            _jobs.AddWebRows("PIECES", 1, 1, 40);
+            string good = _servers.MakeBackupFolder("PIECES", 1, 1);
+            string root = Path.GetDirectoryName(good);
+            string noDiff = Directory.CreateDirectory(Path.Combine(root, "noDiff")).FullName;
+            File.Copy(Path.Combine(good, "POSFullBackup.zip"), Path.Combine(noDiff, "POSFullBackup.zip"));
+            string noInfo = Directory.CreateDirectory(Path.Combine(root, "noInfo")).FullName;
+            File.Copy(Path.Combine(good, "POSFullBackup.zip"), Path.Combine(noInfo, "POSFullBackup.zip"));
+            using (ZipFile diff = ZipFile.Read(Path.Combine(good, "POSDiffBackup.zip")))
+            {
+                diff.RemoveEntry("BackupInfo.txt");
+                diff.Save(Path.Combine(noInfo, "POSDiffBackup.zip"));
+            }
+            string noBak = Directory.CreateDirectory(Path.Combine(root, "noBak")).FullName;
+            File.WriteAllText(Path.Combine(noBak, "readme.txt"), "no backup here");
+            Servers.Zip(Path.Combine(noBak, "POSFullBackup.zip"), Path.Combine(noBak, "readme.txt"));
+            Servers.Zip(Path.Combine(noBak, "POSDiffBackup.zip"), Path.Combine(noBak, "readme.txt"));
+
+            Ui.Run(() =>
+            {
+                frmRestoreBackup form = JobTests.ShowScreen2();
+                foreach (string[] folderFieldError in new[]
+                {
+                    new[] { Path.Combine(root, "missing"), "txtBackupFolder", "The specified backup folder is not valid." },
+                    new[] { Directory.CreateDirectory(Path.Combine(root, "empty")).FullName, "txtBackupFolder", "The full backup file '' was not found at the specified backup location." },
+                    new[] { noDiff, "txtBackupFolder", "The full backup file 'POSDiffBackup.zip' was not found at the specified backup location." },
+                    new[] { noBak, "txtExtractPath", "Required backup files were not found in the backup folder after uncompressing." },
+                    new[] { noInfo, "txtExtractPath", "BackupInfo file was not found in the extraction folder after uncompressing." }
+                })
+                {
+                    JobTests.Load(form, good);
+                    Assert.True(Its.Get<bool>(form, "_canRestore"));
+                    JobTests.Load(form, folderFieldError[0]);
+                    Assert.Equal(folderFieldError[2], Its.Error(form, folderFieldError[1]));
+                    Assert.False(Its.Get<bool>(form, "_canRestore"));
+                }
+            });
+        }
+
+        [Fact]
+        public void Restore_IsRefusedUntilABackupIsLoadedAndAfterAFailedExtraction()
+        {
+            _jobs.AddWebRows("REFUSED", 1, 1, 40);
+            string good = _servers.MakeBackupFolder("REFUSED", 1, 1);
+            string wrongPassword = Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(good), "wrongPassword")).FullName;
+            foreach (string zip in new[] { "POSFullBackup.zip", "POSDiffBackup.zip" })
+                using (ZipFile archive = new ZipFile())
+                {
+                    archive.Password = "another password";
+                    archive.AddEntry("POSFullBackup.bak", "not a backup");
+                    archive.Save(Path.Combine(wrongPassword, zip));
+                }
+            Ui.Run(() =>
+            {
+                frmRestoreBackup form = JobTests.ShowScreen2();
+                Its.Click(form, "btnRestore_Click");
+                JobTests.Load(form, good);
+                JobTests.Load(form, wrongPassword);
+                Its.SetText(form, "txtRestoreToDatabase", "Refused");
+                Its.Call(form, "txtRestoreToDatabase_Validating", null, new CancelEventArgs());
+                Its.Click(form, "btnRestore_Click");
+            });
+            Assert.Equal(3, Ui.Messages.Count);
+            Assert.Equal("Some errors exist or backup information is not yet populated. Please correct them before restoring.", Ui.Messages[0]);
+            Assert.StartsWith("An error occured while extracting the backup files.", Ui.Messages[1]);
+            Assert.Equal(Ui.Messages[0], Ui.Messages[2]);
+        }
+
+        [Fact]
+        public void LoadBackup_LeavesOnlyTheLoadedPairInTheExtractionFolder()
+        {
+            string first = _servers.MakeBackupFolder("STALE", 1, 1, "_first");
+            string second = _servers.MakeBackupFolder("STALE", 1, 1, "_second");
+            string[] extracted = null;
+            Ui.Run(() =>
+            {
+                frmRestoreBackup form = JobTests.ShowScreen2();
+                JobTests.Load(form, first);
+                JobTests.Load(form, second);
+                extracted = Directory.GetFiles(Its.Text(form, "txtExtractPath")).Select(Path.GetFileName).OrderBy(f => f).ToArray();
+            });
+            Assert.Equal(new[] { "BackupInfo.txt", "POSDiffBackup_second.bak", "POSFullBackup_second.bak" }, extracted);
+        }
+
+        [Fact]
+        public void Drop_ChecksTheSelectionAndAbortsWhenTheWebIsAhead()
+        {
+            _servers.Sql(_servers.Local, "CREATE DATABASE STORE12; INSERT INTO RestoreHistory VALUES ('STORE12', GETDATE(), GETDATE(), 1000, 1000)");
+            _servers.Sql(_servers.Web, "INSERT INTO DataExchange (ID, SenderCUID, Status) VALUES (5003, 'STORE12', 20)");
+            Ui.Run(() =>
+            {
+                DropDatabase dialog = new DropDatabase(JobTests.ShowScreen2().LocalDBConnection);
+                dialog.Show();
+                Its.Get<GridControl>(dialog, "gridControl1").ClearSelection();
+                Its.Click(dialog, "btnDrop_Click");
+            });
+            Assert.Equal(new[] { "Please select the database to drop." }, Ui.Messages);
+
+            JobTests.Drop(_servers, "STORE12");
+            Assert.Equal(new[] { "Local and Web values does not match. Dropdatabase aborted!" }, Ui.Messages);
+            Assert.Equal("STORE12", _servers.Scalar(_servers.Local, "SELECT name FROM sys.databases WHERE name = 'STORE12'"));
+        }
+    }
+}
