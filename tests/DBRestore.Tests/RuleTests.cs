@@ -145,20 +145,35 @@ namespace DBRestore.Tests
                     archive.AddEntry("POSFullBackup.bak", "not a backup");
                     archive.Save(Path.Combine(wrongPassword, zip));
                 }
+            string brokenInfo = Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(good), "brokenInfo")).FullName;
+            File.Copy(Path.Combine(good, "POSFullBackup.zip"), Path.Combine(brokenInfo, "POSFullBackup.zip"));
+            using (ZipFile diff = ZipFile.Read(Path.Combine(good, "POSDiffBackup.zip")))
+            {
+                diff.RemoveEntry("BackupInfo.txt");
+                diff.Password = "<backup-archive-password>";
+                diff.AddEntry("BackupInfo.txt", "x");
+                diff.Save(Path.Combine(brokenInfo, "POSDiffBackup.zip"));
+            }
             Ui.Run(() =>
             {
                 frmRestoreBackup form = JobTests.ShowScreen2();
                 Its.Click(form, "btnRestore_Click");
-                JobTests.Load(form, good);
-                JobTests.Load(form, wrongPassword);
                 Its.SetText(form, "txtRestoreToDatabase", "Refused");
                 Its.Call(form, "txtRestoreToDatabase_Validating", null, new CancelEventArgs());
-                Its.Click(form, "btnRestore_Click");
+                foreach (string failing in new[] { wrongPassword, brokenInfo })
+                {
+                    JobTests.Load(form, good);
+                    JobTests.Load(form, failing);
+                    Its.Click(form, "btnRestore_Click");
+                }
             });
-            Assert.Equal(3, Ui.Messages.Count);
-            Assert.Equal("Some errors exist or backup information is not yet populated. Please correct them before restoring.", Ui.Messages[0]);
+            string refused = "Some errors exist or backup information is not yet populated. Please correct them before restoring.";
+            Assert.Equal(5, Ui.Messages.Count);
+            Assert.Equal(refused, Ui.Messages[0]);
             Assert.StartsWith("An error occured while extracting the backup files.", Ui.Messages[1]);
-            Assert.Equal(Ui.Messages[0], Ui.Messages[2]);
+            Assert.Equal(refused, Ui.Messages[2]);
+            Assert.StartsWith("Error occured while loading backup information.", Ui.Messages[3]);
+            Assert.Equal(refused, Ui.Messages[4]);
         }
 
         [Fact]
