@@ -172,7 +172,7 @@ public class Catalog
             ("$dataName", database.DataName), ("$logName", database.LogName), ("$guid", database.BaseGuid));
     }
 
-    public void Drop(string name, int spid)
+    public void Drop(string name)
     {
         lock (Lock)
         {

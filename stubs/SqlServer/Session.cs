@@ -73,7 +73,6 @@ public class Session
     {
         var reader = new TdsReader(message.Data);
         string user = reader.LoginField(40), password = reader.LoginPassword(44), database = reader.LoginField(68);
-        reader.Position = 4;
         try
         {
             if (user != _server.User || password != _server.Password)
@@ -285,7 +284,7 @@ public class Session
         }
         else if ((m = Regex.Match(statement, @"^DROP\s+DATABASE\s+(\S+)$", Options)).Success)
         {
-            _server.Catalog.Drop(Value(m.Groups[1].Value, literals), Spid);
+            _server.Catalog.Drop(Value(m.Groups[1].Value, literals));
             Done(0);
         }
         else if ((m = Regex.Match(statement, @"^BACKUP\s+DATABASE\s+(\S+)\s+TO\s+DISK\s*=\s*(\S+)(?:\s+WITH\s+(.*))?$", Options)).Success)
