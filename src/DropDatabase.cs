@@ -104,12 +104,13 @@ namespace DBRestore
 
                 #region Check if the Web version is newer than the Restored version, if its newer then product is dirty => cannot drop DB
 
-                string _currentLastDXSendidLocal = string.Empty;
-                string _currentLastDXReceiveidLocal = string.Empty;
-                string _dxSendidLocalWeb = string.Empty;
-                string _dxReceiveidLocalWeb = string.Empty;
+                // Without an effective web configuration row, nothing is compared and every ID stays "0".
+                string _currentLastDXSendidLocal = "0";
+                string _currentLastDXReceiveidLocal = "0";
+                string _dxSendidLocalWeb = "0";
+                string _dxReceiveidLocalWeb = "0";
 
-                if (_dsConnWeb.Tables.Count > 0)
+                if (_dsConnWeb.Tables.Count > 0 && _dsConnWeb.Tables[0].Rows.Count > 0)
                 {
                     DataRow _drWeb = _dsConnWeb.Tables[0].Rows[0];
 

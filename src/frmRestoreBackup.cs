@@ -476,7 +476,7 @@ namespace DBRestore
                 }
                 catch (SqlException)
                 {
-                    return false;
+                    return true;
                 }
                 finally
                 {
@@ -520,7 +520,7 @@ namespace DBRestore
                 splashScreenManager1.ShowWaitForm();
 
                 // Restore is allowed optimistically at the start; each failed check below clears
-                // the flag and returns early.
+                // the flag and returns early, and an error that leaves this method clears it too.
                 _canRestore = true;
 
                 string _strErrorMsg = "";
@@ -601,6 +601,8 @@ namespace DBRestore
                 catch (Exception ex)
                 {
                     _canRestore = false;
+                    _fullBackupFileZip.Dispose();
+                    _diffBackupFileZip.Dispose();
                     Program.ShowMessage(string.Format("An error occured while extracting the backup files.\n\nError: {0}", ex.Message), MessageBoxIcon.Error);
                     return;
                 }
@@ -734,8 +736,8 @@ namespace DBRestore
                 // all, and the web ID fields stay empty.
                 if (!_skipWebDBCompare)
                 {
-                    // A non-numeric ID throws FormatException. It leaves this method after finally
-                    // closes the wait form, and the click handler shows it.
+                    // A non-numeric ID throws FormatException. It leaves this method with Restore
+                    // blocked, after finally closes the wait form, and the click handler shows it.
                     _lastDXSendIdLocal = int.Parse(((Control)txtBackupInfoLastDXSendIDLocal).Text);
                     _lastDXReceiveIdLocal = int.Parse(((Control)txtBackupInfoLastDXReceiveIDLocal).Text);
 
@@ -806,6 +808,11 @@ namespace DBRestore
                 // The target file paths depend on the restore data folder, so they are recomputed
                 // after every backup load.
                 PopulateDataFileNames();
+            }
+            catch
+            {
+                _canRestore = false;
+                throw;
             }
             finally
             {
@@ -889,8 +896,8 @@ namespace DBRestore
                     _targetMDFFilePath = System.IO.Path.Combine(((Control)txtRestoreDataPath).Text, ((Control)txtRestoreMDFName).Text);
                     _targetLDFFilePath = System.IO.Path.Combine(((Control)txtRestoreDataPath).Text, ((Control)txtRestoreLDFName).Text);
 
-                    // IsDatabaseExists returns false on a SqlException, so a failed lookup is
-                    // treated as "does not exist".
+                    // IsDatabaseExists returns true on a SqlException, so a failed lookup is
+                    // treated as "exists" and Restore does not replace a database it could not see.
                     _targetDatabaseExists = IsDatabaseExists();
 
                     if (_targetDatabaseExists)

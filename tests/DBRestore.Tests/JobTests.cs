@@ -295,6 +295,19 @@ namespace DBRestore.Tests
             }
             Assert.Equal(new[] { "Database dropped. Close the application and start it again.", "Database deleted." }, Ui.Messages);
             Assert.Null(_servers.Scalar(_servers.Local, "SELECT name FROM sys.databases WHERE name = 'STORE10'"));
+
+            // Without an effective web configuration row there is no web to compare with, and the drop goes ahead.
+            _servers.Sql(_servers.Local, "CREATE DATABASE STORE10B; INSERT INTO RestoreHistory VALUES ('STORE10B', GETDATE(), GETDATE(), 1, 1); UPDATE WebDBConfiguration SET EffectiveDate = '2999-01-01'");
+            try
+            {
+                Drop(_servers, "STORE10B");
+            }
+            finally
+            {
+                _servers.Sql(_servers.Local, "UPDATE WebDBConfiguration SET EffectiveDate = '2026-01-01'");
+            }
+            Assert.Equal("Database deleted.", Ui.Messages.Last());
+            Assert.Null(_servers.Scalar(_servers.Local, "SELECT name FROM sys.databases WHERE name = 'STORE10B'"));
         }
 
         [Fact]

@@ -133,7 +133,7 @@ namespace DBRestore.Tests
         }
 
         [Fact]
-        public void Restore_IsRefusedUntilABackupIsLoadedAndAfterAFailedExtraction()
+        public void Restore_IsRefusedUntilABackupIsLoadedAndAfterAFailedLoad()
         {
             _jobs.AddWebRows("REFUSED", 1, 1, 40);
             string good = _servers.MakeBackupFolder("REFUSED", 1, 1);
@@ -145,22 +145,37 @@ namespace DBRestore.Tests
                     archive.AddEntry("POSFullBackup.bak", "not a backup");
                     archive.Save(Path.Combine(wrongPassword, zip));
                 }
-            string brokenInfo = Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(good), "brokenInfo")).FullName;
-            File.Copy(Path.Combine(good, "POSFullBackup.zip"), Path.Combine(brokenInfo, "POSFullBackup.zip"));
-            using (ZipFile diff = ZipFile.Read(Path.Combine(good, "POSDiffBackup.zip")))
+            // A BackupInfo.txt with every key, but a send ID that is not a number.
+            MemoryStream wordIdInfo = new MemoryStream();
+            using (BinaryWriter writer = new BinaryWriter(wordIdInfo))
             {
-                diff.RemoveEntry("BackupInfo.txt");
-                diff.Password = "<backup-archive-password>";
-                diff.AddEntry("BackupInfo.txt", "x");
-                diff.Save(Path.Combine(brokenInfo, "POSDiffBackup.zip"));
+                writer.Write(7);
+                foreach (string text in new[] { "StoreName", "S", "CUID", "REFUSED", "LastDXSendIDLocal", "one", "LastDXReceiveIDLocal", "1", "DBVersion", "1", "CP", "1", "BackupDateTime", "20261201_183000" })
+                    writer.Write(text);
             }
+            string[] withInfo = new string[2];
+            for (int i = 0; i < 2; i++)
+            {
+                withInfo[i] = Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(good), "info" + i)).FullName;
+                File.Copy(Path.Combine(good, "POSFullBackup.zip"), Path.Combine(withInfo[i], "POSFullBackup.zip"));
+                using (ZipFile diff = ZipFile.Read(Path.Combine(good, "POSDiffBackup.zip")))
+                {
+                    diff.RemoveEntry("BackupInfo.txt");
+                    diff.Password = "<backup-archive-password>";
+                    diff.AddEntry("BackupInfo.txt", i == 0 ? new byte[] { (byte)'x' } : wordIdInfo.ToArray());
+                    diff.Save(Path.Combine(withInfo[i], "POSDiffBackup.zip"));
+                }
+            }
+            string notAZip = Directory.CreateDirectory(Path.Combine(Path.GetDirectoryName(good), "notAZip")).FullName;
+            File.WriteAllText(Path.Combine(notAZip, "POSFullBackup.zip"), "not a zip");
+            File.Copy(Path.Combine(good, "POSDiffBackup.zip"), Path.Combine(notAZip, "POSDiffBackup.zip"));
             Ui.Run(() =>
             {
                 frmRestoreBackup form = JobTests.ShowScreen2();
                 Its.Click(form, "btnRestore_Click");
                 Its.SetText(form, "txtRestoreToDatabase", "Refused");
                 Its.Call(form, "txtRestoreToDatabase_Validating", null, new CancelEventArgs());
-                foreach (string failing in new[] { wrongPassword, brokenInfo })
+                foreach (string failing in new[] { wrongPassword, withInfo[0], withInfo[1], notAZip })
                 {
                     JobTests.Load(form, good);
                     JobTests.Load(form, failing);
@@ -168,12 +183,16 @@ namespace DBRestore.Tests
                 }
             });
             string refused = "Some errors exist or backup information is not yet populated. Please correct them before restoring.";
-            Assert.Equal(5, Ui.Messages.Count);
+            Assert.Equal(9, Ui.Messages.Count);
             Assert.Equal(refused, Ui.Messages[0]);
             Assert.StartsWith("An error occured while extracting the backup files.", Ui.Messages[1]);
             Assert.Equal(refused, Ui.Messages[2]);
             Assert.StartsWith("Error occured while loading backup information.", Ui.Messages[3]);
             Assert.Equal(refused, Ui.Messages[4]);
+            Assert.StartsWith("An error occured.", Ui.Messages[5]);
+            Assert.Equal(refused, Ui.Messages[6]);
+            Assert.StartsWith("An error occured.", Ui.Messages[7]);
+            Assert.Equal(refused, Ui.Messages[8]);
         }
 
         [Fact]
