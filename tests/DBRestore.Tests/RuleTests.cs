@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
@@ -145,14 +146,13 @@ namespace DBRestore.Tests
                     archive.AddEntry("POSFullBackup.bak", "not a backup");
                     archive.Save(Path.Combine(wrongPassword, zip));
                 }
-            // A BackupInfo.txt with every key, but a send ID that is not a number.
-            MemoryStream wordIdInfo = new MemoryStream();
-            using (BinaryWriter writer = new BinaryWriter(wordIdInfo))
+            // A BackupInfo.txt with every key, but a send ID that is not a number, written by the form's own Write.
+            string wordIdInfo = Path.Combine(Path.GetDirectoryName(good), "wordIdInfo.txt");
+            Its.Call(System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(frmRestoreBackup)), "Write", new Dictionary<string, string>
             {
-                writer.Write(7);
-                foreach (string text in new[] { "StoreName", "S", "CUID", "REFUSED", "LastDXSendIDLocal", "one", "LastDXReceiveIDLocal", "1", "DBVersion", "1", "CP", "1", "BackupDateTime", "20261201_183000" })
-                    writer.Write(text);
-            }
+                { "StoreName", "S" }, { "CUID", "REFUSED" }, { "LastDXSendIDLocal", "one" }, { "LastDXReceiveIDLocal", "1" },
+                { "DBVersion", "1" }, { "CP", "1" }, { "BackupDateTime", "20261201_183000" }
+            }, wordIdInfo);
             string[] withInfo = new string[2];
             for (int i = 0; i < 2; i++)
             {
@@ -162,7 +162,7 @@ namespace DBRestore.Tests
                 {
                     diff.RemoveEntry("BackupInfo.txt");
                     diff.Password = "<backup-archive-password>";
-                    diff.AddEntry("BackupInfo.txt", i == 0 ? new byte[] { (byte)'x' } : wordIdInfo.ToArray());
+                    diff.AddEntry("BackupInfo.txt", i == 0 ? new byte[] { (byte)'x' } : File.ReadAllBytes(wordIdInfo));
                     diff.Save(Path.Combine(withInfo[i], "POSDiffBackup.zip"));
                 }
             }
