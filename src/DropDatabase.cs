@@ -21,7 +21,7 @@ namespace DBRestore
             (gridControl1.MainView as DevExpress.XtraGrid.Views.Grid.GridView).Columns.Clear();
             gridControl1.DataSource = null;
 
-            ((Control)btnDrop).Enabled = false;
+            btnDrop.Enabled = false;
 
             PopulateDatabases();
         }
@@ -47,7 +47,7 @@ namespace DBRestore
 
                         gridControl1.DataSource = _dt.Tables[0];
 
-                        ((Control)btnDrop).Enabled = (gridControl1.MainView as DevExpress.XtraGrid.Views.Grid.GridView).Columns.Count > 0;
+                        btnDrop.Enabled = (gridControl1.MainView as DevExpress.XtraGrid.Views.Grid.GridView).Columns.Count > 0;
                     }
                     else
                     {
@@ -211,10 +211,10 @@ namespace DBRestore
                         #region Restore message
                         string _extractPath = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), @"TORDARIX\Restore");
                         string _backupInfoPath = System.IO.Path.Combine(_extractPath, "BackupInfo.txt");
-                        ((BaseEdit)txtRestoreMessage).Text = string.Format("Read Online Information from backup file: {0}", _backupInfoPath);
+                        txtRestoreMessage.Text = string.Format("Read Online Information from backup file: {0}", _backupInfoPath);
                         #endregion
 
-                        ((BaseEdit)txtRestoreMessage).Text = string.Format("{0}Database dropped.\n", ((BaseEdit)txtRestoreMessage).Text);
+                        txtRestoreMessage.Text = string.Format("{0}Database dropped.\n", txtRestoreMessage.Text);
 
                         Program.ShowMessage("Database dropped. Close the application and start it again.", MessageBoxIcon.Exclamation);
                     }

@@ -76,9 +76,9 @@ namespace DBRestore
             if (!System.IO.Directory.Exists(_extractPath))
                 System.IO.Directory.CreateDirectory(_extractPath);
 
-            ((Control)txtRestoreDataPath).Text = _restorePath;
-            ((Control)txtExtractPath).Text = _extractPath;
-            ((Control)txtBackupInfoBackupDateTime).Text = "";
+            txtRestoreDataPath.Text = _restorePath;
+            txtExtractPath.Text = _extractPath;
+            txtBackupInfoBackupDateTime.Text = "";
             // Restore stays blocked until PopulateBackupInfo has loaded and validated a backup.
             _canRestore = false;
 
@@ -95,7 +95,7 @@ namespace DBRestore
             {
                 // No Initial Catalog is given, so queries on this connection run in the login's
                 // default database.
-                return "Data Source= " + ((Control)txtLocalDBHost).Text + "; Integrated Security=false; User ID=" + ((Control)txtLocalDBUserName).Text + ";Password=" + ((Control)txtLocalDBPassword).Text + ";";
+                return "Data Source= " + txtLocalDBHost.Text + "; Integrated Security=false; User ID=" + txtLocalDBUserName.Text + ";Password=" + txtLocalDBPassword.Text + ";";
             }
         }
 
@@ -103,7 +103,7 @@ namespace DBRestore
         {
             get
             {
-                return "Data Source= " + ((Control)txtWebDBHost).Text + "; Integrated Security=false; User ID=" + ((Control)txtWebDBUserName).Text + ";Password=" + ((Control)txtWebDBPassword).Text + ";Initial Catalog=" + ((Control)txtWebDBDatabase).Text;
+                return "Data Source= " + txtWebDBHost.Text + "; Integrated Security=false; User ID=" + txtWebDBUserName.Text + ";Password=" + txtWebDBPassword.Text + ";Initial Catalog=" + txtWebDBDatabase.Text;
             }
         }
 
@@ -113,24 +113,24 @@ namespace DBRestore
         /// <returns></returns>
         private bool TestLocalDB()
         {
-            ((Control)lblValidatingLocal).Text = "Validating...";
-            ((Control)lblValidatingLocal).Show();
+            lblValidatingLocal.Text = "Validating...";
+            lblValidatingLocal.Show();
             // Lets the "Validating..." label repaint before the blocking connection attempt.
             Application.DoEvents();
 
             if (!ValidateLocalDBConnectionData())
             {
-                ((Control)lblValidatingLocal).Text = "Check values...";
+                lblValidatingLocal.Text = "Check values...";
                 return false;
             }
             else if (TestSQLConnection(false))
             {
-                ((Control)lblValidatingLocal).Text = "Successful";
+                lblValidatingLocal.Text = "Successful";
                 return true;
             }
             else
             {
-                ((Control)lblValidatingLocal).Text = "Failed";
+                lblValidatingLocal.Text = "Failed";
                 return false;
             }
         }
@@ -141,22 +141,22 @@ namespace DBRestore
         /// <returns></returns>
         private bool TestWebDB()
         {
-            ((Control)lblValidatingWeb).Show();
+            lblValidatingWeb.Show();
             Application.DoEvents();
 
             if (!ValidateWebDBConnectionData())
             {
-                ((Control)lblValidatingWeb).Text = "Check values...";
+                lblValidatingWeb.Text = "Check values...";
                 return false;
             }
             else if (TestSQLConnection(true))
             {
-                ((Control)lblValidatingWeb).Text = "Successful";
+                lblValidatingWeb.Text = "Successful";
                 return true;
             }
             else
             {
-                ((Control)lblValidatingWeb).Text = "Failed";
+                lblValidatingWeb.Text = "Failed";
                 return false;
             }
         }
@@ -216,19 +216,19 @@ namespace DBRestore
         {
             bool _retVal = true;
 
-            if (string.IsNullOrEmpty(((Control)txtLocalDBHost).Text))
+            if (string.IsNullOrEmpty(txtLocalDBHost.Text))
             {
-                ((BaseEdit)txtLocalDBHost).ErrorText = "Host (Local DB) is mandatory.";
+                txtLocalDBHost.ErrorText = "Host (Local DB) is mandatory.";
                 _retVal = false;
             }
-            if (string.IsNullOrEmpty(((Control)txtLocalDBUserName).Text))
+            if (string.IsNullOrEmpty(txtLocalDBUserName.Text))
             {
-                ((BaseEdit)txtLocalDBUserName).ErrorText = "Username (Local DB) is mandatory.";
+                txtLocalDBUserName.ErrorText = "Username (Local DB) is mandatory.";
                 _retVal = false;
             }
-            if (string.IsNullOrEmpty(((Control)txtLocalDBPassword).Text))
+            if (string.IsNullOrEmpty(txtLocalDBPassword.Text))
             {
-                ((BaseEdit)txtLocalDBPassword).ErrorText = "Password (Local DB) is mandatory.";
+                txtLocalDBPassword.ErrorText = "Password (Local DB) is mandatory.";
                 _retVal = false;
             }
 
@@ -243,24 +243,24 @@ namespace DBRestore
         {
             bool _retVal = true;
 
-            if (string.IsNullOrEmpty(((Control)txtWebDBHost).Text))
+            if (string.IsNullOrEmpty(txtWebDBHost.Text))
             {
-                ((BaseEdit)txtWebDBHost).ErrorText = "Host (Web DB) is mandatory.";
+                txtWebDBHost.ErrorText = "Host (Web DB) is mandatory.";
                 _retVal = false;
             }
-            if (string.IsNullOrEmpty(((Control)txtWebDBUserName).Text))
+            if (string.IsNullOrEmpty(txtWebDBUserName.Text))
             {
-                ((BaseEdit)txtWebDBUserName).ErrorText = "Username (Web DB) is mandatory.";
+                txtWebDBUserName.ErrorText = "Username (Web DB) is mandatory.";
                 _retVal = false;
             }
-            if (string.IsNullOrEmpty(((Control)txtWebDBPassword).Text))
+            if (string.IsNullOrEmpty(txtWebDBPassword.Text))
             {
-                ((BaseEdit)txtWebDBPassword).ErrorText = "Password (Web DB) is mandatory.";
+                txtWebDBPassword.ErrorText = "Password (Web DB) is mandatory.";
                 _retVal = false;
             }
-            if (string.IsNullOrEmpty(((Control)txtWebDBDatabase).Text))
+            if (string.IsNullOrEmpty(txtWebDBDatabase.Text))
             {
-                ((BaseEdit)txtWebDBDatabase).ErrorText = "Database (Web DB) is mandatory.";
+                txtWebDBDatabase.ErrorText = "Database (Web DB) is mandatory.";
                 _retVal = false;
             }
 
@@ -305,8 +305,8 @@ namespace DBRestore
             }
             else if (string.IsNullOrEmpty(_targetMDFFilePath) || string.IsNullOrEmpty(_targetLDFFilePath))
             {
-                ((BaseEdit)txtRestoreToDatabase).ErrorText = "Please enter the target database where the data should be restored.";
-                Program.ShowMessage(((BaseEdit)txtRestoreToDatabase).ErrorText, MessageBoxIcon.Warning);
+                txtRestoreToDatabase.ErrorText = "Please enter the target database where the data should be restored.";
+                Program.ShowMessage(txtRestoreToDatabase.ErrorText, MessageBoxIcon.Warning);
             }
             else
             {
@@ -525,29 +525,29 @@ namespace DBRestore
 
                 string _strErrorMsg = "";
 
-                ((BaseEdit)txtBackupFolder).ErrorText = _strErrorMsg;
-                ((BaseEdit)txtRestoreDataPath).ErrorText = _strErrorMsg;
+                txtBackupFolder.ErrorText = _strErrorMsg;
+                txtRestoreDataPath.ErrorText = _strErrorMsg;
 
-                if (string.IsNullOrEmpty(((Control)txtBackupFolder).Text))
+                if (string.IsNullOrEmpty(txtBackupFolder.Text))
                 {
                     _strErrorMsg = "Please select the backup folder.";
-                    ((BaseEdit)txtBackupFolder).ErrorText = _strErrorMsg;
+                    txtBackupFolder.ErrorText = _strErrorMsg;
                     _canRestore = false;
                     return;
                 }
 
-                if (!System.IO.Directory.Exists(((Control)txtBackupFolder).Text))
+                if (!System.IO.Directory.Exists(txtBackupFolder.Text))
                 {
                     _strErrorMsg = "The specified backup folder is not valid.";
-                    ((BaseEdit)txtBackupFolder).ErrorText = _strErrorMsg;
+                    txtBackupFolder.ErrorText = _strErrorMsg;
                     _canRestore = false;
                     return;
                 }
 
-                if (!System.IO.Directory.Exists(((Control)txtRestoreDataPath).Text))
+                if (!System.IO.Directory.Exists(txtRestoreDataPath.Text))
                 {
                     _strErrorMsg = "The specified restore data folder is not valid.";
-                    ((BaseEdit)txtRestoreDataPath).ErrorText = _strErrorMsg;
+                    txtRestoreDataPath.ErrorText = _strErrorMsg;
                     _canRestore = false;
                     return;
                 }
@@ -558,7 +558,7 @@ namespace DBRestore
                 // The match is a substring match, so timestamped archive names such as
                 // POSFullBackup_x.zip still qualify. If several archives match, the last one
                 // enumerated is used.
-                foreach (string _file in System.IO.Directory.GetFiles((((Control)txtBackupFolder).Text + "\\"), "*.zip", System.IO.SearchOption.TopDirectoryOnly))
+                foreach (string _file in System.IO.Directory.GetFiles((txtBackupFolder.Text + "\\"), "*.zip", System.IO.SearchOption.TopDirectoryOnly))
                 {
                     if (_file.Contains(_FULLBACKUP_FILE_NAME))
                         _fullBackupFilePathZip = _file;
@@ -570,7 +570,7 @@ namespace DBRestore
                 if (!System.IO.File.Exists(_fullBackupFilePathZip))
                 {
                     _strErrorMsg = string.Format("The full backup file '{0}' was not found at the specified backup location.", _fullBackupFilePathZip);
-                    ((BaseEdit)txtBackupFolder).ErrorText = _strErrorMsg;
+                    txtBackupFolder.ErrorText = _strErrorMsg;
                     _canRestore = false;
                     return;
                 }
@@ -578,7 +578,7 @@ namespace DBRestore
                 if (!System.IO.File.Exists(_diffBackupFilePathZip))
                 {
                     _strErrorMsg = "The full backup file 'POSDiffBackup.zip' was not found at the specified backup location.";
-                    ((BaseEdit)txtBackupFolder).ErrorText = _strErrorMsg;
+                    txtBackupFolder.ErrorText = _strErrorMsg;
                     _canRestore = false;
                     return;
                 }
@@ -627,13 +627,13 @@ namespace DBRestore
                 }
                 string _backupInfoPath = System.IO.Path.Combine(_extractPath, "BackupInfo.txt");
 
-                ((BaseEdit)txtExtractPath).ErrorText = "";
+                txtExtractPath.ErrorText = "";
 
                 // Both .bak files must exist before any SMO object is created. Otherwise _server
                 // and the Restore objects keep their values from a previous load.
                 if (!System.IO.File.Exists(_fullBackupFilePath) || !System.IO.File.Exists(_diffBackupFilePath))
                 {
-                    ((BaseEdit)txtExtractPath).ErrorText = "Required backup files were not found in the backup folder after uncompressing.";
+                    txtExtractPath.ErrorText = "Required backup files were not found in the backup folder after uncompressing.";
                     _canRestore = false;
                     return;
                 }
@@ -682,7 +682,7 @@ namespace DBRestore
                 }
 
                 //read : BackupInfo.txt
-                ((BaseEdit)txtExtractPath).ErrorText = "";
+                txtExtractPath.ErrorText = "";
                 if (System.IO.File.Exists(_backupInfoPath))
                 {
                     try
@@ -695,13 +695,13 @@ namespace DBRestore
                         // them. It is parsed with the invariant culture, so the machine's regional
                         // settings do not affect it.
                         DateTime backupDateTime = DateTime.ParseExact(dictionary[BackupDateTime], "yyyyMMdd_HHmmss", System.Globalization.CultureInfo.InvariantCulture);
-                        ((Control)txtBackupInfoBackupDateTime).Text = backupDateTime.ToString("dd MMM yyyy, hh:mm:ss tt");
-                        ((Control)txtBackupInfoCP).Text = dictionary[CP];
-                        ((Control)txtBackupInfoCUID).Text = dictionary[CUID];
-                        ((Control)txtBackupInfoDBVersion).Text = dictionary[DBVersion];
-                        ((Control)txtBackupInfoLastDXReceiveIDLocal).Text = dictionary[LastDXReceiveIDLocal];
-                        ((Control)txtBackupInfoLastDXSendIDLocal).Text = dictionary[LastDXSendIDLocal];
-                        ((Control)txtBackupInfoStoreName).Text = dictionary[StoreName];
+                        txtBackupInfoBackupDateTime.Text = backupDateTime.ToString("dd MMM yyyy, hh:mm:ss tt");
+                        txtBackupInfoCP.Text = dictionary[CP];
+                        txtBackupInfoCUID.Text = dictionary[CUID];
+                        txtBackupInfoDBVersion.Text = dictionary[DBVersion];
+                        txtBackupInfoLastDXReceiveIDLocal.Text = dictionary[LastDXReceiveIDLocal];
+                        txtBackupInfoLastDXSendIDLocal.Text = dictionary[LastDXSendIDLocal];
+                        txtBackupInfoStoreName.Text = dictionary[StoreName];
                     }
                     catch (Exception ex1)
                     {
@@ -712,7 +712,7 @@ namespace DBRestore
                 }
                 else
                 {
-                    ((BaseEdit)txtExtractPath).ErrorText = "BackupInfo file was not found in the extraction folder after uncompressing.";
+                    txtExtractPath.ErrorText = "BackupInfo file was not found in the extraction folder after uncompressing.";
                     _canRestore = false;
                     return;
                 }
@@ -727,10 +727,10 @@ namespace DBRestore
                 string _validationFailureReason = "";
                 string _validationWarning = "";
 
-                ((BaseEdit)txtBackupInfoLastDXSendIDLocal).ErrorText = "";
-                ((BaseEdit)txtBackupInfoLastDXSendIDWeb).ErrorText = "";
-                ((BaseEdit)txtBackupInfoLastDXReceiveIDLocal).ErrorText = "";
-                ((BaseEdit)txtBackupInfoLastDXReceiveIDWeb).ErrorText = "";
+                txtBackupInfoLastDXSendIDLocal.ErrorText = "";
+                txtBackupInfoLastDXSendIDWeb.ErrorText = "";
+                txtBackupInfoLastDXReceiveIDLocal.ErrorText = "";
+                txtBackupInfoLastDXReceiveIDWeb.ErrorText = "";
 
                 // With SkipWebCompare configured, the backup's IDs are not parsed or compared at
                 // all, and the web ID fields stay empty.
@@ -738,42 +738,42 @@ namespace DBRestore
                 {
                     // A non-numeric ID throws FormatException. It leaves this method with Restore
                     // blocked, after finally closes the wait form, and the click handler shows it.
-                    _lastDXSendIdLocal = int.Parse(((Control)txtBackupInfoLastDXSendIDLocal).Text);
-                    _lastDXReceiveIdLocal = int.Parse(((Control)txtBackupInfoLastDXReceiveIDLocal).Text);
+                    _lastDXSendIdLocal = int.Parse(txtBackupInfoLastDXSendIDLocal.Text);
+                    _lastDXReceiveIdLocal = int.Parse(txtBackupInfoLastDXReceiveIDLocal.Text);
 
-                    if (!IsSendDataValid(((Control)txtBackupInfoCUID).Text, _lastDXSendIdLocal, out _lastDXSendIdWeb, out _validationFailureReason, out _validationWarning))
+                    if (!IsSendDataValid(txtBackupInfoCUID.Text, _lastDXSendIdLocal, out _lastDXSendIdWeb, out _validationFailureReason, out _validationWarning))
                     {
-                        ((Control)txtBackupInfoLastDXSendIDWeb).Text = _lastDXSendIdWeb.ToString();
-                        ((BaseEdit)txtBackupInfoLastDXSendIDLocal).ErrorText = _validationFailureReason;
-                        ((BaseEdit)txtBackupInfoLastDXSendIDWeb).ErrorText = _validationFailureReason;
+                        txtBackupInfoLastDXSendIDWeb.Text = _lastDXSendIdWeb.ToString();
+                        txtBackupInfoLastDXSendIDLocal.ErrorText = _validationFailureReason;
+                        txtBackupInfoLastDXSendIDWeb.ErrorText = _validationFailureReason;
                         _canRestore = false;
                     }
                     else
                     {
-                        ((Control)txtBackupInfoLastDXSendIDWeb).Text = _lastDXSendIdWeb.ToString();
+                        txtBackupInfoLastDXSendIDWeb.Text = _lastDXSendIdWeb.ToString();
                         // A warning still allows the restore. It is shown through the same
                         // ErrorText slots that a failure would use.
                         if (!string.IsNullOrEmpty(_validationWarning))
                         {
-                            ((Control)txtBackupInfoLastDXSendIDWeb).Text = _lastDXSendIdWeb.ToString();
-                            ((BaseEdit)txtBackupInfoLastDXSendIDLocal).ErrorText = _validationWarning;
-                            ((BaseEdit)txtBackupInfoLastDXSendIDWeb).ErrorText = _validationWarning;
+                            txtBackupInfoLastDXSendIDWeb.Text = _lastDXSendIdWeb.ToString();
+                            txtBackupInfoLastDXSendIDLocal.ErrorText = _validationWarning;
+                            txtBackupInfoLastDXSendIDWeb.ErrorText = _validationWarning;
                             _canRestore = true;
                         }
                     }
 
                     // The receive check runs even when the send check has already failed, so both
                     // web ID fields are filled before the early return below.
-                    if (!IsReceiveDataValid(((Control)txtBackupInfoCUID).Text, _lastDXReceiveIdLocal, out _lastDXReceiveIdWeb, out _validationFailureReason))
+                    if (!IsReceiveDataValid(txtBackupInfoCUID.Text, _lastDXReceiveIdLocal, out _lastDXReceiveIdWeb, out _validationFailureReason))
                     {
-                        ((Control)txtBackupInfoLastDXReceiveIDWeb).Text = _lastDXReceiveIdWeb.ToString();
-                        ((BaseEdit)txtBackupInfoLastDXReceiveIDLocal).ErrorText = _validationFailureReason;
-                        ((BaseEdit)txtBackupInfoLastDXReceiveIDWeb).ErrorText = _validationFailureReason;
+                        txtBackupInfoLastDXReceiveIDWeb.Text = _lastDXReceiveIdWeb.ToString();
+                        txtBackupInfoLastDXReceiveIDLocal.ErrorText = _validationFailureReason;
+                        txtBackupInfoLastDXReceiveIDWeb.ErrorText = _validationFailureReason;
                         _canRestore = false;
                     }
                     else
                     {
-                        ((Control)txtBackupInfoLastDXReceiveIDWeb).Text = _lastDXReceiveIdWeb.ToString();
+                        txtBackupInfoLastDXReceiveIDWeb.Text = _lastDXReceiveIdWeb.ToString();
                     }
 
                     // This return skips building the relocate entries. Restore then stays blocked
@@ -864,37 +864,37 @@ namespace DBRestore
         {
             _isRestorePathValid = true;
 
-            ((BaseEdit)txtRestoreToDatabase).ErrorText = "";
-            ((Control)txtRestoreMDFName).Text = "";
-            ((Control)txtRestoreLDFName).Text = "";
+            txtRestoreToDatabase.ErrorText = "";
+            txtRestoreMDFName.Text = "";
+            txtRestoreLDFName.Text = "";
 
             // The paths are cleared first, so any rejection below leaves them empty and Restore
             // refuses to run.
             _targetMDFFilePath = "";
             _targetLDFFilePath = "";
 
-            if (string.IsNullOrEmpty(((Control)txtRestoreToDatabase).Text))
+            if (string.IsNullOrEmpty(txtRestoreToDatabase.Text))
             {
-                ((BaseEdit)txtRestoreToDatabase).ErrorText = "Please provide the database name where you want to restore the data.";
+                txtRestoreToDatabase.ErrorText = "Please provide the database name where you want to restore the data.";
                 _isRestorePathValid = false;
             }
             else
             {
-                _targetDatabase = ((Control)txtRestoreToDatabase).Text;
+                _targetDatabase = txtRestoreToDatabase.Text;
 
                 //Validate characters in db name
                 if (Regex.IsMatch(_targetDatabase, @"[^\w]"))
                 {
-                    ((BaseEdit)txtRestoreToDatabase).ErrorText = "Invalid characters found in database name. Valid characters are alphabets A..Z, digits 0..9 and underscore _.";
+                    txtRestoreToDatabase.ErrorText = "Invalid characters found in database name. Valid characters are alphabets A..Z, digits 0..9 and underscore _.";
                     _isRestorePathValid = false;
                 }
                 else
                 {
-                    ((Control)txtRestoreMDFName).Text = _targetDatabase + ".mdf";
-                    ((Control)txtRestoreLDFName).Text = _targetDatabase + "_Log.ldf";
+                    txtRestoreMDFName.Text = _targetDatabase + ".mdf";
+                    txtRestoreLDFName.Text = _targetDatabase + "_Log.ldf";
 
-                    _targetMDFFilePath = System.IO.Path.Combine(((Control)txtRestoreDataPath).Text, ((Control)txtRestoreMDFName).Text);
-                    _targetLDFFilePath = System.IO.Path.Combine(((Control)txtRestoreDataPath).Text, ((Control)txtRestoreLDFName).Text);
+                    _targetMDFFilePath = System.IO.Path.Combine(txtRestoreDataPath.Text, txtRestoreMDFName.Text);
+                    _targetLDFFilePath = System.IO.Path.Combine(txtRestoreDataPath.Text, txtRestoreLDFName.Text);
 
                     // IsDatabaseExists returns true on a SqlException, so a failed lookup is
                     // treated as "exists" and Restore does not replace a database it could not see.
@@ -902,7 +902,7 @@ namespace DBRestore
 
                     if (_targetDatabaseExists)
                     {
-                        ((BaseEdit)txtRestoreToDatabase).ErrorText = "The target database already exists. Please specify a different database.";
+                        txtRestoreToDatabase.ErrorText = "The target database already exists. Please specify a different database.";
                         _isRestorePathValid = false;
                     }
                 }
@@ -1104,10 +1104,10 @@ namespace DBRestore
 
                 pnlDBConnections.Show();
 
-                ((Control)btnRestore).Hide();
+                btnRestore.Hide();
 
-                ((Control)btnNext).Enabled = true;
-                ((Control)btnBack).Enabled = false;
+                btnNext.Enabled = true;
+                btnBack.Enabled = false;
 
                 _currentScreen = 1;
             }
@@ -1124,10 +1124,10 @@ namespace DBRestore
 
                     pnlDBConnections.Hide();
 
-                    ((Control)btnRestore).Show();
+                    btnRestore.Show();
 
-                    ((Control)btnNext).Enabled = false;
-                    ((Control)btnBack).Enabled = true;
+                    btnNext.Enabled = false;
+                    btnBack.Enabled = true;
 
                     _currentScreen = 2;
                 }
@@ -1145,7 +1145,7 @@ namespace DBRestore
             _currentScreen = 1;
             ShowScreen(_currentScreen);
 
-            ((Control)lblWrongStartupFolder).Visible = false;
+            lblWrongStartupFolder.Visible = false;
 
             string _pathStart = System.AppDomain.CurrentDomain.BaseDirectory;
             string _pathFile = System.IO.Path.Combine(_pathStart, "NPOS.exe");
@@ -1153,9 +1153,9 @@ namespace DBRestore
             // folder. On failure only Next is disabled.
             if (!System.IO.File.Exists(_pathFile))
             {
-                ((Control)btnNext).Enabled = false;
+                btnNext.Enabled = false;
                 Program.ShowMessage(string.Format("Restore utility is not running from TORDARIX POS application folder or the 'Backup' folder does not exist under application folder.\n\nPlease make sure that this utility is run from TORDARIX POS application folder only, else all operations will be halted.", new object[0]), MessageBoxIcon.Warning);
-                ((Control)lblWrongStartupFolder).Visible = true;
+                lblWrongStartupFolder.Visible = true;
             }
 
             // The local credentials are prefilled from the POSLiteSQL connection string in the
@@ -1168,9 +1168,9 @@ namespace DBRestore
                 map.ExeConfigFilename = _gAppsDotConfigPath;
                 System.Configuration.Configuration configuration = System.Configuration.ConfigurationManager.OpenMappedExeConfiguration(map, System.Configuration.ConfigurationUserLevel.None);
                 localDBConnectionBuilder = new System.Data.SqlClient.SqlConnectionStringBuilder(configuration.ConnectionStrings.ConnectionStrings["POSLiteSQL"].ToString());
-                ((Control)txtLocalDBHost).Text = localDBConnectionBuilder.DataSource;
-                ((Control)txtLocalDBUserName).Text = localDBConnectionBuilder.UserID;
-                ((Control)txtLocalDBPassword).Text = localDBConnectionBuilder.Password;
+                txtLocalDBHost.Text = localDBConnectionBuilder.DataSource;
+                txtLocalDBUserName.Text = localDBConnectionBuilder.UserID;
+                txtLocalDBPassword.Text = localDBConnectionBuilder.Password;
 
                 // The web fields come from the POS database's dated WebDBConfiguration row, else
                 // from the WebDB connection string.
@@ -1256,16 +1256,16 @@ namespace DBRestore
         {
             try
             {
-                ((BaseEdit)txtExtractPath).ErrorText = "";
-                if (!System.IO.Directory.Exists(((Control)txtExtractPath).Text))
+                txtExtractPath.ErrorText = "";
+                if (!System.IO.Directory.Exists(txtExtractPath.Text))
                 {
-                    ((BaseEdit)txtExtractPath).ErrorText = "Folder does not exist.";
+                    txtExtractPath.ErrorText = "Folder does not exist.";
                     return;
                 }
 
                 ProcessStartInfo _pInfo = new ProcessStartInfo();
                 _pInfo.UseShellExecute = true;
-                _pInfo.FileName = ((Control)txtExtractPath).Text;
+                _pInfo.FileName = txtExtractPath.Text;
                 Process.Start(_pInfo);
             }
             catch (Exception ex)
@@ -1293,16 +1293,16 @@ namespace DBRestore
         {
             try
             {
-                ((BaseEdit)txtRestoreDataPath).ErrorText = "";
-                if (!System.IO.Directory.Exists(((Control)txtRestoreDataPath).Text))
+                txtRestoreDataPath.ErrorText = "";
+                if (!System.IO.Directory.Exists(txtRestoreDataPath.Text))
                 {
-                    ((BaseEdit)txtRestoreDataPath).ErrorText = "Folder does not exist.";
+                    txtRestoreDataPath.ErrorText = "Folder does not exist.";
                     return;
                 }
 
                 ProcessStartInfo _pInfo = new ProcessStartInfo();
                 _pInfo.UseShellExecute = true;
-                _pInfo.FileName = ((Control)txtRestoreDataPath).Text;
+                _pInfo.FileName = txtRestoreDataPath.Text;
                 Process.Start(_pInfo);
             }
             catch (Exception ex)
@@ -1347,7 +1347,7 @@ namespace DBRestore
                 }
 
                 _backupPath = _fbDialog.SelectedPath;
-                ((Control)txtBackupFolder).Text = _backupPath;
+                txtBackupFolder.Text = _backupPath;
                 // Lets the chosen path appear before the long extraction and header read start.
                 Application.DoEvents();
 
@@ -1377,7 +1377,7 @@ namespace DBRestore
                 localDBConnectionBuilder.ConnectionString = LocalDBConnection;
                 // InitialCatalog is set to the restored database, so the SYSINFO update lands
                 // there and not in the login's default database.
-                localDBConnectionBuilder.InitialCatalog = ((Control)txtRestoreToDatabase).Text;
+                localDBConnectionBuilder.InitialCatalog = txtRestoreToDatabase.Text;
 
                 using (SqlConnection _con = new SqlConnection(localDBConnectionBuilder.ConnectionString))
                 {
@@ -1436,10 +1436,10 @@ namespace DBRestore
 
                         _retVal = _cnStringBuilder.ConnectionString;
 
-                        ((Control)txtWebDBHost).Text = _cnStringBuilder.DataSource;
-                        ((Control)txtWebDBUserName).Text = _cnStringBuilder.UserID;
-                        ((Control)txtWebDBPassword).Text = _cnStringBuilder.Password;
-                        ((Control)txtWebDBDatabase).Text = _cnStringBuilder.InitialCatalog;
+                        txtWebDBHost.Text = _cnStringBuilder.DataSource;
+                        txtWebDBUserName.Text = _cnStringBuilder.UserID;
+                        txtWebDBPassword.Text = _cnStringBuilder.Password;
+                        txtWebDBDatabase.Text = _cnStringBuilder.InitialCatalog;
                     }
                     else
                     {
@@ -1452,10 +1452,10 @@ namespace DBRestore
                         System.Configuration.Configuration configuration = System.Configuration.ConfigurationManager.OpenMappedExeConfiguration(map, System.Configuration.ConfigurationUserLevel.None);
                         SqlConnectionStringBuilder _localDBConnectionBuilder = new SqlConnectionStringBuilder(configuration.ConnectionStrings.ConnectionStrings["WebDB"].ToString());
 
-                        ((Control)txtWebDBHost).Text = _localDBConnectionBuilder.DataSource;
-                        ((Control)txtWebDBUserName).Text = _localDBConnectionBuilder.UserID;
-                        ((Control)txtWebDBPassword).Text = _localDBConnectionBuilder.Password;
-                        ((Control)txtWebDBDatabase).Text = _localDBConnectionBuilder.InitialCatalog;
+                        txtWebDBHost.Text = _localDBConnectionBuilder.DataSource;
+                        txtWebDBUserName.Text = _localDBConnectionBuilder.UserID;
+                        txtWebDBPassword.Text = _localDBConnectionBuilder.Password;
+                        txtWebDBDatabase.Text = _localDBConnectionBuilder.InitialCatalog;
                     }
                 }
             }
