@@ -36,7 +36,7 @@ namespace DBRestore
                 {
                     _dt = new DataSet();
                     // Rows are numbered by RestoredOn, oldest first, and missing IDs show as 0.
-                    string _strCommand = string.Format("SELECT No, CUID, Msg + ' [Last DXSend ID: ' + CAST(LastDXsendIDLocal AS VARCHAR) + ', Last DXReceive ID: ' + CAST(LastDXreceiveIDLocal AS VARCHAR) + ']' AS [Msg] FROM (SELECT ROW_NUMBER() OVER(ORDER BY RestoredOn ASC) AS No, CUID, 'Restored from backup on ' + CONVERT(varchar, BackupDateTime, 113) AS [Msg], ISNULL(LastDXSendIDLocal, 0) AS [LastDXSendIDLocal], ISNULL(LastDXReceiveIDLocal, 0) AS [LastDXReceiveIDLocal] FROM RestoreHistory) AS Temp");
+                    string _strCommand = "SELECT No, CUID, Msg + ' [Last DXSend ID: ' + CAST(LastDXsendIDLocal AS VARCHAR) + ', Last DXReceive ID: ' + CAST(LastDXreceiveIDLocal AS VARCHAR) + ']' AS [Msg] FROM (SELECT ROW_NUMBER() OVER(ORDER BY RestoredOn ASC) AS No, CUID, 'Restored from backup on ' + CONVERT(varchar, BackupDateTime, 113) AS [Msg], ISNULL(LastDXSendIDLocal, 0) AS [LastDXSendIDLocal], ISNULL(LastDXReceiveIDLocal, 0) AS [LastDXReceiveIDLocal] FROM RestoreHistory) AS Temp";
                     SqlCommand _cmd = new SqlCommand(_strCommand, _con);
                     SqlDataAdapter _adp = new SqlDataAdapter(_cmd);
                     _adp.Fill(_dt);
@@ -219,7 +219,7 @@ namespace DBRestore
                         Program.ShowMessage("Database dropped. Close the application and start it again.", MessageBoxIcon.Exclamation);
                     }
 
-                    Program.ShowMessage(string.Format("Database deleted."), MessageBoxIcon.Asterisk);
+                    Program.ShowMessage("Database deleted.", MessageBoxIcon.Asterisk);
                     this.Close();
                     // After a drop, the whole utility exits so that it is started again fresh, as
                     // the message above asks.
@@ -253,17 +253,13 @@ namespace DBRestore
         /// </summary>
         public DataSet GetWEBConnFromDB()
         {
-            DataSet _dsConnWeb = new DataSet();
-
             try
             {
-                string _dbConnString = _connectionString;
                 DataSet ds = new DataSet();
-                using (SqlConnection _con = new SqlConnection(_dbConnString))
+                using (SqlConnection _con = new SqlConnection(_connectionString))
                 {
                     _con.Open();
 
-                    ds = new DataSet();
                     string _command = "SELECT hostname,Port, Username,[Password], [Database], Max(EffectiveDate) FROM WebDBConfiguration where EffectiveDate <= Convert(date,GetDate()) group by hostname, Port, Username,[Password], [Database]  order by Max(EffectiveDate) desc";
 
                     SqlCommand _cmd = new SqlCommand(_command, _con);

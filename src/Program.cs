@@ -4,7 +4,6 @@ using System.Globalization;
 
 using System.Threading;
 using System.IO;
-using DBRestore;
 
 namespace DBRestore
 {

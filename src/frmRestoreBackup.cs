@@ -461,7 +461,7 @@ namespace DBRestore
                     string _strCommand = "SELECT name, database_id, create_date FROM sys.databases where name = @name";
                     SqlCommand _cmd = new SqlCommand(_strCommand, _con);
                     // Using ?? keeps a null name from becoming a parameter with no value.
-                    _cmd.Parameters.AddWithValue("@name", (object)_targetDatabase ?? string.Empty);
+                    _cmd.Parameters.AddWithValue("@name", _targetDatabase ?? string.Empty);
                     SqlDataAdapter _adp = new SqlDataAdapter(_cmd);
                     _adp.Fill(_dt);
 
@@ -1154,7 +1154,7 @@ namespace DBRestore
             if (!System.IO.File.Exists(_pathFile))
             {
                 btnNext.Enabled = false;
-                Program.ShowMessage(string.Format("Restore utility is not running from TORDARIX POS application folder or the 'Backup' folder does not exist under application folder.\n\nPlease make sure that this utility is run from TORDARIX POS application folder only, else all operations will be halted.", new object[0]), MessageBoxIcon.Warning);
+                Program.ShowMessage("Restore utility is not running from TORDARIX POS application folder or the 'Backup' folder does not exist under application folder.\n\nPlease make sure that this utility is run from TORDARIX POS application folder only, else all operations will be halted.", MessageBoxIcon.Warning);
                 lblWrongStartupFolder.Visible = true;
             }
 
@@ -1399,16 +1399,11 @@ namespace DBRestore
         public DataSet GetWEBConnFromDB(SqlConnectionStringBuilder localDBConnectionBuilder)
         {
             DataSet _dsConnWeb = new DataSet();
-            int _intRetVal = 0;
-            string _commandText = "";
 
             try
             {
-                _intRetVal = 300;
-
                 string _dbConnString = "Data Source= " + localDBConnectionBuilder.DataSource + "; Integrated Security=false; User ID=" + localDBConnectionBuilder.UserID + ";Password=" + localDBConnectionBuilder.Password + ";Initial Catalog=" + localDBConnectionBuilder.InitialCatalog;
                 DataSet ds = null;
-                string _retVal = "";
                 using (SqlConnection _con = new SqlConnection(_dbConnString))
                 {
                     _con.Open();
@@ -1433,8 +1428,6 @@ namespace DBRestore
                         _cnStringBuilder.UserID = dr["UserName"].ToString();
                         _cnStringBuilder.Password = dr["Password"].ToString();
                         _cnStringBuilder.InitialCatalog = dr["Database"].ToString();
-
-                        _retVal = _cnStringBuilder.ConnectionString;
 
                         txtWebDBHost.Text = _cnStringBuilder.DataSource;
                         txtWebDBUserName.Text = _cnStringBuilder.UserID;
