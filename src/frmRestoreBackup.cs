@@ -1443,12 +1443,12 @@ namespace DBRestore
                         System.Configuration.ExeConfigurationFileMap map = new System.Configuration.ExeConfigurationFileMap();
                         map.ExeConfigFilename = _gAppsDotConfigPath;
                         System.Configuration.Configuration configuration = System.Configuration.ConfigurationManager.OpenMappedExeConfiguration(map, System.Configuration.ConfigurationUserLevel.None);
-                        SqlConnectionStringBuilder _localDBConnectionBuilder = new SqlConnectionStringBuilder(configuration.ConnectionStrings.ConnectionStrings["WebDB"].ToString());
+                        SqlConnectionStringBuilder _webDBConnectionBuilder = new SqlConnectionStringBuilder(configuration.ConnectionStrings.ConnectionStrings["WebDB"].ToString());
 
-                        txtWebDBHost.Text = _localDBConnectionBuilder.DataSource;
-                        txtWebDBUserName.Text = _localDBConnectionBuilder.UserID;
-                        txtWebDBPassword.Text = _localDBConnectionBuilder.Password;
-                        txtWebDBDatabase.Text = _localDBConnectionBuilder.InitialCatalog;
+                        txtWebDBHost.Text = _webDBConnectionBuilder.DataSource;
+                        txtWebDBUserName.Text = _webDBConnectionBuilder.UserID;
+                        txtWebDBPassword.Text = _webDBConnectionBuilder.Password;
+                        txtWebDBDatabase.Text = _webDBConnectionBuilder.InitialCatalog;
                     }
                 }
             }
