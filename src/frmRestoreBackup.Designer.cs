@@ -65,16 +65,16 @@ namespace DBRestore
             this.xtraTabPage2 = new DevExpress.XtraTab.XtraTabPage();
             this.label3 = new System.Windows.Forms.Label();
             this.label2 = new System.Windows.Forms.Label();
-            this.gridFullBackupFiles = new DevExpress.XtraGrid.GridControl();
-            this.gridView1 = new DevExpress.XtraGrid.Views.Grid.GridView();
             this.gridFullBackupSet = new DevExpress.XtraGrid.GridControl();
+            this.gridView1 = new DevExpress.XtraGrid.Views.Grid.GridView();
+            this.gridFullBackupFiles = new DevExpress.XtraGrid.GridControl();
             this.gridView2 = new DevExpress.XtraGrid.Views.Grid.GridView();
             this.xtraTabPage3 = new DevExpress.XtraTab.XtraTabPage();
             this.label4 = new System.Windows.Forms.Label();
             this.label5 = new System.Windows.Forms.Label();
-            this.gridDiffBackupFiles = new DevExpress.XtraGrid.GridControl();
-            this.gridView3 = new DevExpress.XtraGrid.Views.Grid.GridView();
             this.gridDiffBackupSet = new DevExpress.XtraGrid.GridControl();
+            this.gridView3 = new DevExpress.XtraGrid.Views.Grid.GridView();
+            this.gridDiffBackupFiles = new DevExpress.XtraGrid.GridControl();
             this.gridView4 = new DevExpress.XtraGrid.Views.Grid.GridView();
             this.labelControl9 = new DevExpress.XtraEditors.LabelControl();
             this.lblBackupFile = new System.Windows.Forms.Label();
@@ -134,14 +134,14 @@ namespace DBRestore
             ((System.ComponentModel.ISupportInitialize)(this.txtBackupInfoLastDXSendIDLocal.Properties)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.txtBackupInfoDBVersion.Properties)).BeginInit();
             this.xtraTabPage2.SuspendLayout();
-            ((System.ComponentModel.ISupportInitialize)(this.gridFullBackupFiles)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(this.gridView1)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.gridFullBackupSet)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.gridView1)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.gridFullBackupFiles)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.gridView2)).BeginInit();
             this.xtraTabPage3.SuspendLayout();
-            ((System.ComponentModel.ISupportInitialize)(this.gridDiffBackupFiles)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(this.gridView3)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.gridDiffBackupSet)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.gridView3)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.gridDiffBackupFiles)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.gridView4)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.group3)).BeginInit();
             this.group3.SuspendLayout();
@@ -476,8 +476,8 @@ namespace DBRestore
             // 
             this.xtraTabPage2.Controls.Add(this.label3);
             this.xtraTabPage2.Controls.Add(this.label2);
-            this.xtraTabPage2.Controls.Add(this.gridFullBackupFiles);
             this.xtraTabPage2.Controls.Add(this.gridFullBackupSet);
+            this.xtraTabPage2.Controls.Add(this.gridFullBackupFiles);
             this.xtraTabPage2.Name = "xtraTabPage2";
             this.xtraTabPage2.Size = new System.Drawing.Size(568, 219);
             this.xtraTabPage2.Text = "Full Backup Info";
@@ -500,36 +500,36 @@ namespace DBRestore
             this.label2.TabIndex = 35;
             this.label2.Text = "Full Backup Set Information:";
             // 
-            // gridFullBackupFiles
+            // gridFullBackupSet
             // 
-            this.gridFullBackupFiles.Location = new System.Drawing.Point(3, 25);
-            this.gridFullBackupFiles.MainView = this.gridView1;
-            this.gridFullBackupFiles.Name = "gridFullBackupFiles";
-            this.gridFullBackupFiles.Size = new System.Drawing.Size(540, 69);
-            this.gridFullBackupFiles.TabIndex = 2;
-            this.gridFullBackupFiles.ViewCollection.AddRange(new DevExpress.XtraGrid.Views.Base.BaseView[] {
+            this.gridFullBackupSet.Location = new System.Drawing.Point(3, 25);
+            this.gridFullBackupSet.MainView = this.gridView1;
+            this.gridFullBackupSet.Name = "gridFullBackupSet";
+            this.gridFullBackupSet.Size = new System.Drawing.Size(540, 69);
+            this.gridFullBackupSet.TabIndex = 2;
+            this.gridFullBackupSet.ViewCollection.AddRange(new DevExpress.XtraGrid.Views.Base.BaseView[] {
             this.gridView1});
             // 
             // gridView1
             // 
-            this.gridView1.GridControl = this.gridFullBackupFiles;
+            this.gridView1.GridControl = this.gridFullBackupSet;
             this.gridView1.Name = "gridView1";
             this.gridView1.OptionsView.ColumnAutoWidth = false;
             this.gridView1.OptionsView.ShowGroupPanel = false;
             // 
-            // gridFullBackupSet
+            // gridFullBackupFiles
             // 
-            this.gridFullBackupSet.Location = new System.Drawing.Point(3, 122);
-            this.gridFullBackupSet.MainView = this.gridView2;
-            this.gridFullBackupSet.Name = "gridFullBackupSet";
-            this.gridFullBackupSet.Size = new System.Drawing.Size(540, 94);
-            this.gridFullBackupSet.TabIndex = 1;
-            this.gridFullBackupSet.ViewCollection.AddRange(new DevExpress.XtraGrid.Views.Base.BaseView[] {
+            this.gridFullBackupFiles.Location = new System.Drawing.Point(3, 122);
+            this.gridFullBackupFiles.MainView = this.gridView2;
+            this.gridFullBackupFiles.Name = "gridFullBackupFiles";
+            this.gridFullBackupFiles.Size = new System.Drawing.Size(540, 94);
+            this.gridFullBackupFiles.TabIndex = 1;
+            this.gridFullBackupFiles.ViewCollection.AddRange(new DevExpress.XtraGrid.Views.Base.BaseView[] {
             this.gridView2});
             // 
             // gridView2
             // 
-            this.gridView2.GridControl = this.gridFullBackupSet;
+            this.gridView2.GridControl = this.gridFullBackupFiles;
             this.gridView2.Name = "gridView2";
             this.gridView2.OptionsView.ColumnAutoWidth = false;
             this.gridView2.OptionsView.ShowGroupPanel = false;
@@ -538,8 +538,8 @@ namespace DBRestore
             // 
             this.xtraTabPage3.Controls.Add(this.label4);
             this.xtraTabPage3.Controls.Add(this.label5);
-            this.xtraTabPage3.Controls.Add(this.gridDiffBackupFiles);
             this.xtraTabPage3.Controls.Add(this.gridDiffBackupSet);
+            this.xtraTabPage3.Controls.Add(this.gridDiffBackupFiles);
             this.xtraTabPage3.Name = "xtraTabPage3";
             this.xtraTabPage3.Size = new System.Drawing.Size(568, 219);
             this.xtraTabPage3.Text = "Differential Backup Info";
@@ -562,36 +562,36 @@ namespace DBRestore
             this.label5.TabIndex = 39;
             this.label5.Text = "Differential Backup Set Information:";
             // 
-            // gridDiffBackupFiles
+            // gridDiffBackupSet
             // 
-            this.gridDiffBackupFiles.Location = new System.Drawing.Point(3, 25);
-            this.gridDiffBackupFiles.MainView = this.gridView3;
-            this.gridDiffBackupFiles.Name = "gridDiffBackupFiles";
-            this.gridDiffBackupFiles.Size = new System.Drawing.Size(540, 69);
-            this.gridDiffBackupFiles.TabIndex = 38;
-            this.gridDiffBackupFiles.ViewCollection.AddRange(new DevExpress.XtraGrid.Views.Base.BaseView[] {
+            this.gridDiffBackupSet.Location = new System.Drawing.Point(3, 25);
+            this.gridDiffBackupSet.MainView = this.gridView3;
+            this.gridDiffBackupSet.Name = "gridDiffBackupSet";
+            this.gridDiffBackupSet.Size = new System.Drawing.Size(540, 69);
+            this.gridDiffBackupSet.TabIndex = 38;
+            this.gridDiffBackupSet.ViewCollection.AddRange(new DevExpress.XtraGrid.Views.Base.BaseView[] {
             this.gridView3});
             // 
             // gridView3
             // 
-            this.gridView3.GridControl = this.gridDiffBackupFiles;
+            this.gridView3.GridControl = this.gridDiffBackupSet;
             this.gridView3.Name = "gridView3";
             this.gridView3.OptionsView.ColumnAutoWidth = false;
             this.gridView3.OptionsView.ShowGroupPanel = false;
             // 
-            // gridDiffBackupSet
+            // gridDiffBackupFiles
             // 
-            this.gridDiffBackupSet.Location = new System.Drawing.Point(3, 122);
-            this.gridDiffBackupSet.MainView = this.gridView4;
-            this.gridDiffBackupSet.Name = "gridDiffBackupSet";
-            this.gridDiffBackupSet.Size = new System.Drawing.Size(540, 94);
-            this.gridDiffBackupSet.TabIndex = 37;
-            this.gridDiffBackupSet.ViewCollection.AddRange(new DevExpress.XtraGrid.Views.Base.BaseView[] {
+            this.gridDiffBackupFiles.Location = new System.Drawing.Point(3, 122);
+            this.gridDiffBackupFiles.MainView = this.gridView4;
+            this.gridDiffBackupFiles.Name = "gridDiffBackupFiles";
+            this.gridDiffBackupFiles.Size = new System.Drawing.Size(540, 94);
+            this.gridDiffBackupFiles.TabIndex = 37;
+            this.gridDiffBackupFiles.ViewCollection.AddRange(new DevExpress.XtraGrid.Views.Base.BaseView[] {
             this.gridView4});
             // 
             // gridView4
             // 
-            this.gridView4.GridControl = this.gridDiffBackupSet;
+            this.gridView4.GridControl = this.gridDiffBackupFiles;
             this.gridView4.Name = "gridView4";
             this.gridView4.OptionsView.ColumnAutoWidth = false;
             this.gridView4.OptionsView.ShowGroupPanel = false;
@@ -1029,15 +1029,15 @@ namespace DBRestore
             ((System.ComponentModel.ISupportInitialize)(this.txtBackupInfoDBVersion.Properties)).EndInit();
             this.xtraTabPage2.ResumeLayout(false);
             this.xtraTabPage2.PerformLayout();
-            ((System.ComponentModel.ISupportInitialize)(this.gridFullBackupFiles)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(this.gridView1)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.gridFullBackupSet)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.gridView1)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.gridFullBackupFiles)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.gridView2)).EndInit();
             this.xtraTabPage3.ResumeLayout(false);
             this.xtraTabPage3.PerformLayout();
-            ((System.ComponentModel.ISupportInitialize)(this.gridDiffBackupFiles)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(this.gridView3)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.gridDiffBackupSet)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.gridView3)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.gridDiffBackupFiles)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.gridView4)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.group3)).EndInit();
             this.group3.ResumeLayout(false);
@@ -1107,16 +1107,16 @@ namespace DBRestore
         private DevExpress.XtraTab.XtraTabPage xtraTabPage2;
         private System.Windows.Forms.Label label3;
         private System.Windows.Forms.Label label2;
-        private DevExpress.XtraGrid.GridControl gridFullBackupFiles;
-        private DevExpress.XtraGrid.Views.Grid.GridView gridView1;
         private DevExpress.XtraGrid.GridControl gridFullBackupSet;
+        private DevExpress.XtraGrid.Views.Grid.GridView gridView1;
+        private DevExpress.XtraGrid.GridControl gridFullBackupFiles;
         private DevExpress.XtraGrid.Views.Grid.GridView gridView2;
         private DevExpress.XtraTab.XtraTabPage xtraTabPage3;
         private System.Windows.Forms.Label label4;
         private System.Windows.Forms.Label label5;
-        private DevExpress.XtraGrid.GridControl gridDiffBackupFiles;
-        private DevExpress.XtraGrid.Views.Grid.GridView gridView3;
         private DevExpress.XtraGrid.GridControl gridDiffBackupSet;
+        private DevExpress.XtraGrid.Views.Grid.GridView gridView3;
+        private DevExpress.XtraGrid.GridControl gridDiffBackupFiles;
         private DevExpress.XtraGrid.Views.Grid.GridView gridView4;
         private DevExpress.XtraEditors.LabelControl labelControl9;
         private System.Windows.Forms.Label lblBackupFile;

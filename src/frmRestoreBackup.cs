@@ -662,10 +662,10 @@ namespace DBRestore
 
                     // The upper grid on each tab sits under the "Backup Set Information" label, so
                     // it receives the header, and the lower grid receives the file list.
-                    gridFullBackupFiles.DataSource = _dtFullBackupHeader;
-                    gridFullBackupSet.DataSource = _dtFullBackupFiles;
-                    gridDiffBackupFiles.DataSource = _dtDiffBackupHeader;
-                    gridDiffBackupSet.DataSource = _dtDiffBackupFiles;
+                    gridFullBackupSet.DataSource = _dtFullBackupHeader;
+                    gridFullBackupFiles.DataSource = _dtFullBackupFiles;
+                    gridDiffBackupSet.DataSource = _dtDiffBackupHeader;
+                    gridDiffBackupFiles.DataSource = _dtDiffBackupFiles;
 
                     gridView1.BestFitColumns();
                     gridView2.BestFitColumns();

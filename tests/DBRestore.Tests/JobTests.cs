@@ -183,10 +183,10 @@ namespace DBRestore.Tests
                 frmRestoreBackup form = ShowScreen2();
                 Load(form, folder);
                 Assert.True(Its.Get<bool>(form, "_canRestore"));
-                Assert.Equal(1, ((DataTable)Its.Get<GridControl>(form, "gridFullBackupFiles").DataSource).Rows.Count);
-                Assert.Equal(2, ((DataTable)Its.Get<GridControl>(form, "gridFullBackupSet").DataSource).Rows.Count);
-                Assert.Equal(5, ((DataTable)Its.Get<GridControl>(form, "gridDiffBackupFiles").DataSource).Rows[0]["BackupType"]);
-                Assert.Equal(2, ((DataTable)Its.Get<GridControl>(form, "gridDiffBackupSet").DataSource).Rows.Count);
+                Assert.Equal(1, ((DataTable)Its.Get<GridControl>(form, "gridFullBackupSet").DataSource).Rows.Count);
+                Assert.Equal(2, ((DataTable)Its.Get<GridControl>(form, "gridFullBackupFiles").DataSource).Rows.Count);
+                Assert.Equal(5, ((DataTable)Its.Get<GridControl>(form, "gridDiffBackupSet").DataSource).Rows[0]["BackupType"]);
+                Assert.Equal(2, ((DataTable)Its.Get<GridControl>(form, "gridDiffBackupFiles").DataSource).Rows.Count);
                 Assert.Equal("STORE05", Its.Text(form, "txtBackupInfoCUID"));
                 Assert.Equal("Store STORE05", Its.Text(form, "txtBackupInfoStoreName"));
                 Assert.Equal("01 Dec 2026, 06:30:00 PM", Its.Text(form, "txtBackupInfoBackupDateTime"));
